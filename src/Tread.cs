@@ -18,8 +18,8 @@ public class Tread : Node2D {
     gravity = 0; jumpRate = 0;
     float delta = 1.0f / (int)ProjectSettings.GetSetting("physics/common/physics_fps");
 
-    // This equals height / time, for example 180 / 0.15 = 1200 per second.
-    gravity = (2 * height) / (2 * time);
+    // A jump of jumpRate peaks at height after time: 2 * 180 / 0.15^2 = 16000 per second squared.
+    gravity = (2 * height) / (time * time);
     jumpRate = -(float)System.Math.Sqrt(2 * gravity * height);
     // Scaled to a per-tick increment, because the caller adds it once per physics tick.
     gravity = gravity * delta;

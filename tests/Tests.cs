@@ -32,8 +32,8 @@ public class Tests {
   [Fact]
   public void GravityAndJumpSpeedComeFromHeightAndTime() {
     Assert.True(Tread.CalculateGravity(180, 0.15f, out float gravity, out float jumpRate));
-    Assert.Equal(20, gravity, 3);
-    Assert.Equal(-657.3, jumpRate, 1);
+    Assert.Equal(266.667, gravity, 3);
+    Assert.Equal(-2400, jumpRate, 1);
   }
 
   [Fact]
@@ -96,9 +96,9 @@ public class Tests {
   public void FallSpeedsUpToTerminalVelocityAndLandsOnThePlatform() {
     var game = Game.Build();
     game.player.Position = new Vector2(0, -3000);
-    Assert.Equal(20 / 60f, Move(game, "").y, 2);
-    Assert.Equal(40 / 60f, Move(game, "").y, 2);
-    Run(game, "", 100);
+    Assert.Equal(4.44, Move(game, "").y, 2);
+    Assert.Equal(8.89, Move(game, "").y, 2);
+    Run(game, "", 10);
     Assert.Equal(30, Move(game, "").y, 2);
     Run(game, "", 100);
     Assert.True(OnPlatform(game));
