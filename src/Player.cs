@@ -3,7 +3,7 @@ using System;
 
 public class Player : KinematicBody2D {
   Vector2 motion = new Vector2();
-  Sprite node = null;
+  Sprite sprite = null;
   CollisionShape2D box = null;
 
   const float terminalVelocity = 1800.0f;
@@ -26,7 +26,7 @@ public class Player : KinematicBody2D {
   float jumpRate = -500;
 
   public override void _Ready() {
-    node = GetNode<Sprite>("Player");
+    sprite = GetNode<Sprite>("Player");
     box = GetNode<CollisionShape2D>("BoundingBox");
     Tread.CalculateGravity(180.0f, 0.15f,out gravity, out jumpRate);
   }
@@ -41,14 +41,14 @@ public class Player : KinematicBody2D {
 
     private void FlipSprite(bool left = true) {
     if (left) {
-      if (node.FlipH) {
-        node.FlipH = false;
+      if (sprite.FlipH) {
+        sprite.FlipH = false;
         box.SetPosition(new Vector2(-18, box.Position.y));
       }
     }
     else {
-      if (!node.FlipH) {
-        node.FlipH = true;
+      if (!sprite.FlipH) {
+        sprite.FlipH = true;
         box.SetPosition(new Vector2(18, box.Position.y));
       }
     }
@@ -103,7 +103,7 @@ public class Player : KinematicBody2D {
             // into the new orientation.
             up *= -1;
             motion.y *= -1;
-            node.FlipV = (up == 1);
+            sprite.FlipV = (up == 1);
             yChange = true;
         }
         // jumpLevel allows two jumps before landing, and it resets only when on the floor.
@@ -118,13 +118,13 @@ public class Player : KinematicBody2D {
             // Stick deflection drains skip, so a weaker push advances frames more slowly; keyboard
             // input uses a magnitude of 1.
             if ((skip -= val2) < 0) {
-                if (node.Frame < node.Hframes - 1) node.Frame++;
-                else node.Frame = 0;
+                if (sprite.Frame < sprite.Hframes - 1) sprite.Frame++;
+                else sprite.Frame = 0;
                 skip = 2;
             }
         }
         else
-            node.Frame = 1;
+            sprite.Frame = 1;
     }
 
 
