@@ -56,9 +56,9 @@ public class Player : KinematicBody2D {
 
     public override void _Process(float delta) {
         float val;
-        bool stickLeft;
+        bool stickMoved;
 
-        stickLeft = StickVal(0, JOY_ANALOG_0_X, out val);
+        stickMoved = StickVal(0, JOY_ANALOG_0_X, out val);
 
         bool left = Input.IsActionPressed("ui_left") || (val < -JOY_DEADZONE);
         bool right = Input.IsActionPressed("ui_right") || (val > JOY_DEADZONE);
@@ -70,7 +70,7 @@ public class Player : KinematicBody2D {
             FlipSprite();
             // Keyboard input ramps speed by incRate per frame up to moveRate, while the stick sets
             // speed directly in proportion to its deflection.
-            if (!stickLeft) {
+            if (!stickMoved) {
                 val = -1;
                 if (motion.x > -moveRate)
                     motion.x -= incRate;
@@ -80,7 +80,7 @@ public class Player : KinematicBody2D {
         }
         else if (right) {
             FlipSprite(false);
-            if (!stickLeft) {
+            if (!stickMoved) {
                 val = 1;
                 if (motion.x < moveRate)
                     motion.x += incRate;
