@@ -114,10 +114,9 @@ public class Player : KinematicBody2D {
         }
 
         if (Math.Abs(motion.x) > 10) {
-            float val2 = Math.Abs(val);
             // Stick deflection drains skip, so a weaker push advances frames more slowly; keyboard
             // input uses a magnitude of 1.
-            if ((skip -= val2) < 0) {
+            if ((skip -= Math.Abs(val)) < 0) {
                 if (sprite.Frame < sprite.Hframes - 1) sprite.Frame++;
                 else sprite.Frame = 0;
                 skip = 2;
